@@ -1,0 +1,104 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Random = UnityEngine.Random; 
+
+namespace Lanroro {
+
+  /// <summary>
+  /// T is the singleton type and Y is the parsed content type. Y must be a class so that a null
+  /// check shows the content was never loaded.
+  /// </summary>
+  public abstract class Config<T, Y> : SingletonAuto<T> where T :MonoBehaviour where Y : class {
+    public String configName;
+    public Boolean readFromStreaming;
+    public Boolean readFormPersist;
+    public Boolean readFromRemote;
+    [NonSerialized]
+    public Boolean ready;
+    [NonSerialized]
+    public Y content;
+
+    abstract protected void Setup();
+
+    void Awake() {
+      name = GetType().Name;
+      StartCoroutine(Initialize());
+    }
+    /// <summary>
+    /// The counter goes up and down around the whole load, and ConfigsBootstrapper waits until it
+    /// returns to zero.
+    /// </summary>
+    IEnumerator Initialize() {
+      Common.initializingConfigsCount++;
+      name = GetType().Name;
+      ready = false;
+      // Setup runs straight after this, even if streaming reading has only started and content is
+      // still null.
+      ReadConfig1();
+      Setup();
+      ready = true;
+      Common.initializingConfigsCount--;
+      yield break;
+    }
+    virtual protected Boolean ParseContent(object obj) {
+      content = (Y)obj;
+      return true;
+    }
+
+    void ReadConfig1() {
+      ready = false;
+      if (readFormPersist) {
+        var obj = Common.LoadPersistConfig(configName);
+        if (obj != null) {
+          // A stored copy that parses wins, and remote fetching is then skipped.
+          if (ParseContent(obj)) return;
+        }
+      }
+      if (readFromStreaming) {
+        StartCoroutine(Common.GetStreamingAssetConfigString(configName, (obj) => {
+          if (obj != null) {
+            if (ParseContent(obj)) return;
+          }
+          ReadConfig2();
+        }));
+      } else {
+        ReadConfig2();
+      }
+    }
+
+    void ReadConfig2() {
+      var configObj = Common.LoadResourceConfig(configName);
+      if (configObj != null) {
+        if (ParseContent(configObj)) return;
+      }
+      // Content can only be present here from an earlier load. Otherwise the app quits.
+      if (content == null) {
+        Debug.LogError("Can not read config: " + configName);
+        Application.Quit();
+      }
+      if (readFromRemote) {
+        StartCoroutine(Common.LoadRemoteConfig(configName));
+      }
+    }
+
+    protected void RegisterPlugin(String pluginName) {
+      // Type.GetType needs the type name the runtime can resolve, as stored in the config.
+      var pluginType = Type.GetType(pluginName);
+      if (pluginType == null) {
+        Debug.LogError("Can not find plugin: " + pluginName);
+        return;
+      }
+      var m = pluginType.GetMethod("Register");
+      if (m == null) {
+        Debug.LogError("Can not register plugin: " + pluginName);
+        return;
+      }
+
+      m.Invoke(null, null);
+    }
+
+  }
+}
