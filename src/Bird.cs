@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Lanroro;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins; 
 
 public class Bird : Singleton<Bird> 
 {
@@ -142,13 +141,13 @@ public class Bird : Singleton<Bird>
 
 	public void UseRevive()
 	{
-		// The item is spent only if SaveData accepts the consumption; otherwise the call has no
-		// effect and the bird keeps its state.
-		if(SaveData.Instance.ConsumeRevive())
-		{
-			reviveItem.UseItem();
-			StartCoroutine(Reviving());
-		}
+		// The revive item spends one revive and revives the bird through Revive.
+		reviveItem.UseItem();
+	}
+
+	public void Revive()
+	{
+		StartCoroutine(Reviving());
 	}
 
 	IEnumerator Reviving()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Polenter.Serialization;
 using Lanroro;
 
 /// <summary>

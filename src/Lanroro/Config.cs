@@ -72,9 +72,9 @@ namespace Lanroro {
     void ReadConfig2() {
       var configObj = Common.LoadResourceConfig(configName);
       if (configObj != null) {
-        if (ParseContent(configObj)) return;
+        ParseContent(configObj);
       }
-      // Content can only be present here from an earlier load. Otherwise the app quits.
+      // Without content from this or an earlier load the app quits.
       if (content == null) {
         Debug.LogError("Can not read config: " + configName);
         Application.Quit();
