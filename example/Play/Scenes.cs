@@ -137,7 +137,7 @@ public static class Scenes
 			}
 			MakeTrigger<tk2dSprite>(Make("Score", pair, 0.6f, 0f), Trigger.enumTriggerType.score, 0.1f, 3f);
 		}
-		pm.food = MakeTrigger<tk2dSprite>(Make("Food", pm.gameObject, 0f, 0f, false), Trigger.enumTriggerType.food, 0.4f, 0.4f).gameObject;
+		pm.food = MakeTrigger<tk2dSprite>(Make("Food", pm.gameObject, 0f, 0f, false), Trigger.enumTriggerType.food, 1f, 1f).gameObject;
 		pm.grounds = new Ground[2];
 		for(int i = 0; i < pm.grounds.Length; i++)
 		{
