@@ -53,6 +53,8 @@ public static class Scenes
 	{
 		var bootstrapper = Make("ConfigsBootstrapper").AddComponent<ConfigsBootstrapper>();
 		bootstrapper.nextLevel = 1;
+		// Kept, so that the country lookup it starts outlives the bootstrap scene.
+		bootstrapper.gameObject.AddComponent<DoNotDestroy>();
 
 		bootstrapper.common = Make("common", null, 0f, 0f, false);
 		var common = bootstrapper.common.AddComponent<Common>();
