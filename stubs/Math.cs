@@ -7,7 +7,6 @@ namespace UnityEngine {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-    public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
   }
 
   public struct Vector3 {
@@ -22,13 +21,11 @@ namespace UnityEngine {
     public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
     public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
     public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-    public static Vector3 operator *(float d, Vector3 a) { return a * d; }
     public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
     public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
     public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-    public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
   }
 
   /// <summary>A rotation kept as its Euler angles, each in [0, 360).</summary>
@@ -52,7 +49,6 @@ namespace UnityEngine {
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public static Color white { get { return new Color(1f, 1f, 1f); } }
-    public static Color black { get { return new Color(0f, 0f, 0f); } }
     public static Color Lerp(Color a, Color b, float t) {
       return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }
@@ -77,9 +73,7 @@ namespace UnityEngine {
 
   public static class Random {
     static System.Random random = new System.Random();
-    public static int seed { set { random = new System.Random(value); } }
     public static float value { get { return (float)random.NextDouble(); } }
     public static float Range(float min, float max) { return min + (max - min) * value; }
-    public static int Range(int min, int max) { return random.Next(min, max); }
   }
 }

@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
 	{
 		Reset();
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+		// Nothing listens there: web requests stay on this machine and fail.
+		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "127.0.0.1:9");
 		Console.SetOut(output);
 	}
 

@@ -1,5 +1,6 @@
+using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -61,33 +62,37 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void ARemoteConfigIsSavedAndUsedAtTheNextStart()
+	public void AConfigOfTheChannelAndCountryIsFetchedAndUsedAtTheNextStart()
 	{
 		var port = new TcpListener(IPAddress.Loopback, 0);
 		port.Start();
-		var prefix = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+		var host = "127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
 		port.Stop();
 		var server = new HttpListener();
-		server.Prefixes.Add(prefix);
+		server.Prefixes.Add("http://" + host + "/");
 		server.Start();
 		var requested = new List<string>();
+		var answers = new Dictionary<string, string> {
+			{ "/json.gp", "{\"geoplugin_countryCode\": \"CN\"}" },
+			{ "/flappybird/fad_1.0_android_lanroro_CN.json", "{\"plugin\": \"Lanroro.ChartBoostPluginAndroid\", \"app_id\": \"remote-app\", \"cb_sign\": \"s\"}" } };
 		Task.Run(() => {
 			while(server.IsListening)
 			{
 				var context = server.GetContext();
-				requested.Add(context.Request.Url.AbsolutePath);
-				var body = Encoding.UTF8.GetBytes("{\"plugin\": \"Lanroro.ChartBoostPluginAndroid\", \"app_id\": \"remote-app\", \"cb_sign\": \"s\"}");
-				context.Response.StatusCode = context.Request.Url.AbsolutePath == "/flappybird/fad_1.0_android_lanroro.json" ? 200 : 404;
-				if(context.Response.StatusCode == 200) context.Response.OutputStream.Write(body, 0, body.Length);
+				var path = context.Request.Url.AbsolutePath;
+				lock(requested) requested.Add(path);
+				context.Response.StatusCode = answers.ContainsKey(path) ? 200 : 404;
+				if(answers.ContainsKey(path)) context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(answers[path]));
 				context.Response.Close();
 			}
 		});
 		try
 		{
-			Common.SavePersistConfig("common", "{\"server\": \"" + prefix.TrimEnd('/') + "\", \"identifier\": \"flappybird\", \"version\": 1}");
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host);
 			Program.Start("skypay");
 			Assert.True(Until(() => Common.GetPersistConfigString("fad_1.0") != null));
-			Assert.Equal(new[] { "/flappybird/fad_1.0_android_lanroro_1.json", "/flappybird/fad_1.0_android_lanroro.json" }, requested);
+			Assert.Equal("CN", Common.countryCode);
+			lock(requested) Assert.Equal(new[] { "/flappybird/fad_1.0_android_lanroro_1.json", "/flappybird/fad_1.0_android_lanroro_CN.json" }, requested.Where(p => p.Contains("fad")));
 			Assert.Equal("chartboost-app-id", ChartBoostManager.Instance.content["app_id"]);
 			Restart();
 			Assert.Equal("remote-app", ChartBoostManager.Instance.content["app_id"]);
