@@ -1,5 +1,6 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass, AndroidJavaObject, AndroidJNIHelper). A Java
-// class is the C# class of the same full name in Java.cs; a raw object is a small handle into a table.
+// class is the C# class of the same full name in Java.cs; a raw object is a handle into a table, past
+// 32 bits as a reference is on a 64-bit device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Linq;
 namespace UnityEngine {
   public class AndroidJavaObject {
     static List<object> handles = new List<object>();
+    const long firstHandle = 0x100000000L;
     internal object target;
 
     internal AndroidJavaObject(object target) { this.target = target; }
@@ -14,10 +16,10 @@ namespace UnityEngine {
     public IntPtr GetRawObject() {
       if (target == null) return IntPtr.Zero;
       if (!handles.Contains(target)) handles.Add(target);
-      return new IntPtr(handles.IndexOf(target) + 1);
+      return new IntPtr(firstHandle + handles.IndexOf(target));
     }
 
-    internal static object FromRaw(IntPtr raw) { return handles[raw.ToInt32() - 1]; }
+    internal static object FromRaw(IntPtr raw) { return handles[(int)(raw.ToInt64() - firstHandle)]; }
 
     internal static T Wrap<T>(object value) {
       if (typeof(T) == typeof(AndroidJavaObject)) return value == null ? default(T) : (T)(object)new AndroidJavaObject(value);

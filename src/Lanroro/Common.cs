@@ -359,7 +359,7 @@ namespace Lanroro {
       var byteArray = myClassInst.CallStatic<AndroidJavaObject>("GetAssetFile", configName, activity);
       if (byteArray != null) {
         // A zero raw pointer means Java returned null, and then onDone is skipped.
-        if (byteArray.GetRawObject().ToInt32() != 0) {
+        if (byteArray.GetRawObject() != IntPtr.Zero) {
           var encrypted = AndroidJNIHelper.ConvertFromJNIArray<byte[]>(byteArray.GetRawObject());
           if (encrypted == null || encrypted.Length == 0) {
             onDone(null);

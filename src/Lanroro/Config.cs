@@ -35,9 +35,7 @@ namespace Lanroro {
       Common.initializingConfigsCount++;
       name = GetType().Name;
       ready = false;
-      // Setup runs straight after this, even if streaming reading has only started and content is
-      // still null.
-      ReadConfig1();
+      yield return StartCoroutine(ReadConfig1());
       Setup();
       ready = true;
       Common.initializingConfigsCount--;
@@ -48,17 +46,17 @@ namespace Lanroro {
       return true;
     }
 
-    void ReadConfig1() {
+    IEnumerator ReadConfig1() {
       ready = false;
       if (readFormPersist) {
         var obj = Common.LoadPersistConfig(configName);
         if (obj != null) {
           // A stored copy that parses wins, and remote fetching is then skipped.
-          if (ParseContent(obj)) return;
+          if (ParseContent(obj)) yield break;
         }
       }
       if (readFromStreaming) {
-        StartCoroutine(Common.GetStreamingAssetConfigString(configName, (obj) => {
+        yield return StartCoroutine(Common.GetStreamingAssetConfigString(configName, (obj) => {
           if (obj != null) {
             if (ParseContent(obj)) return;
           }
