@@ -34,28 +34,28 @@ public class Store_EGamePay : MonoBehaviour
 	/// </summary>
 	public static void Init() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.EGamePay");
 		pluginClass.CallStatic("init", jo);
 	}
 	
 	public static void Quit() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.EGamePay");
 		pluginClass.CallStatic("exit", jo);
 	}
 
 	public static void Pay (string id) {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.EGamePay");
 		pluginClass.CallStatic("pay", jo, id);
 	}
 
 	public static void Moregame() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		// Calls the SDK class directly instead of the com.lanroro wrapper.
 		AndroidJavaClass pluginClass = new AndroidJavaClass("cn.egame.terminal.paysdk.EgamePay");
 		pluginClass.CallStatic("moreGame", jo);

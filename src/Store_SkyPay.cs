@@ -44,14 +44,14 @@ public class Store_SkyPay : MonoBehaviour
 
 	public static void Init() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.SkyPay");
 		pluginClass.CallStatic("init", jo);
 	}
 	
 	public static void Quit() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.SkyPay");
 		pluginClass.CallStatic("quit", jo);
 	}
@@ -62,14 +62,14 @@ public class Store_SkyPay : MonoBehaviour
 	/// </summary>
 	public static void Pay (string pointNum, string orderDesc, string productName, string payAppId, string merchantPasswd, string merchantId, string channelId, string channelName, string payPrice, string appName, string appVer, string payType, string gameType) {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.SkyPay");
 		pluginClass.CallStatic("startRealPay", jo, pointNum, orderDesc, productName, payAppId, merchantPasswd, merchantId, channelId, channelName, payPrice, appName, appVer, payType, gameType);
 	}
 
 	public static void CancelPay (string pointNum, string orderDesc, string productName, string payAppId, string merchantPasswd, string merchantId, string channelId, string channelName, string payPrice, string appName, string appVer, string payType, string gameType) {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.SkyPay");
 		pluginClass.CallStatic("cancelRealPay", jo, pointNum, orderDesc, productName, payAppId, merchantPasswd, merchantId, channelId, channelName, payPrice, appName, appVer, payType, gameType);
 	}
@@ -79,7 +79,7 @@ public class Store_SkyPay : MonoBehaviour
 	/// </summary>
 	public static string GetMeta(string key) {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.Utils");
 		return pluginClass.CallStatic<string>("getMeta", jo, key);
 	}

@@ -9,21 +9,21 @@ public class Store_WoPay : MonoBehaviour
 	/// </summary>
 	public static void Pay (string pointNum) {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.WoPay");
 		pluginClass.CallStatic("pay", jo, pointNum);
 	}
 	
 	public static void Pause() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.WoPay");
 		pluginClass.CallStatic("pause", jo);
 	}
 	
 	public static void Resume() {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = (AndroidJavaObject)jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.WoPay");
 		pluginClass.CallStatic("resume", jo);
 	}

@@ -40,7 +40,7 @@ namespace Lanroro {
       try {
         // Each value goes through the string JSON converter, so a non-string value throws here and
         // is reported as a failed parse.
-        content = SerializeUtils.DeserializeDictionary<string>(obj as IDictionary, (Func<object, object>) SerializeUtils.JsonToObject<string>);
+        content = SerializeUtils.DeserializeDictionary<string>(obj as IDictionary, SerializeUtils.JsonToObject<string>);
       } catch (Exception e) {
         Debug.LogError(e);
         return false;
