@@ -90,7 +90,7 @@ public class Bird : Singleton<Bird>
 					birdAni.Play("bird");
 					// Model (menu) state keeps input locked; floating unlocks it so the first tap
 					// can start the game.
-					controller.locked = value==BirdStatus.model?true:false;
+					controller.locked = value == BirdStatus.model;
 					velocity = 0f;
 					avatar.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 					pm.runGround = true;

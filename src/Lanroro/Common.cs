@@ -223,7 +223,6 @@ namespace Lanroro {
       SHA256Managed sha = new SHA256Managed();
       byte[] kbytes = sha.ComputeHash(key);
       var keyParam = new KeyParameter(kbytes);
-      IBlockCipherPadding padding = new Pkcs7Padding();
       BufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new AesEngine(), new Pkcs7Padding());
       cipher.Reset();
       cipher.Init(true, keyParam);
@@ -242,7 +241,6 @@ namespace Lanroro {
         SHA256Managed sha = new SHA256Managed();
         byte[] kbytes = sha.ComputeHash(key);
         var keyParam = new KeyParameter(kbytes);
-        IBlockCipherPadding padding = new Pkcs7Padding();
         BufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new AesEngine(), new Pkcs7Padding());
         cipher.Reset();
         cipher.Init(false, keyParam);
