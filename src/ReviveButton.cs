@@ -14,7 +14,7 @@ public class ReviveButton : ItemButton
 	}
 	
 	/// <summary>
-	/// There is no startUse gate, unlike ShieldButton. The coin path reuses ShorCutShield, so a
+	/// There is no startUse gate, unlike ShieldButton. The coin path reuses ShortCutShield, so a
 	/// revive also costs 100 coins.
 	/// </summary>
 	public override void UseItem() {
@@ -25,7 +25,7 @@ public class ReviveButton : ItemButton
 				numText.gameObject.SetActive(false);
 				ShortCutPrice.SetActive(true);
 			}
-		} else if (Singleton<SaveData>.Instance.ShorCutShield()) {
+		} else if (Singleton<SaveData>.Instance.ShortCutShield()) {
 			bird.Revive();
 		} else {
 			Debug.Log ("Money not anough");

@@ -138,7 +138,7 @@ public class SaveData : Singleton<SaveData>
 	/// Charges the 100-coin shortcut price without adding a shield. The caller applies the effect
 	/// directly.
 	/// </summary>
-	public bool ShorCutShield() {
+	public bool ShortCutShield() {
 		return ConsumeMoney(100);
 	}
 

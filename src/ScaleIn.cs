@@ -3,7 +3,7 @@ using System.Collections;
 
 public class ScaleIn : MonoBehaviour {
 	public float duration=0.2f;
-	float elaspe;
+	float elapsed;
 	
 	void OnEnable() {
 		transform.localScale=Vector3.zero;
@@ -11,11 +11,11 @@ public class ScaleIn : MonoBehaviour {
 	}
 	
 	IEnumerator AnimationIn() {
-		elaspe = Time.smoothDeltaTime;
-		while(elaspe<duration) {
-			transform.localScale=Vector3.one*elaspe/duration;
+		elapsed = Time.smoothDeltaTime;
+		while(elapsed<duration) {
+			transform.localScale=Vector3.one*elapsed/duration;
 			yield return null;
-			elaspe+=Time.smoothDeltaTime;
+			elapsed+=Time.smoothDeltaTime;
 		}
 		// The loop stops short of full size, and never runs when duration is zero or less.
 		transform.localScale = Vector3.one;

@@ -23,7 +23,7 @@ public class ShieldButton : ItemButton
 			if (number == 0) {
 				ShortCutPrice.SetActive(true);
 			}
-		} else if (Singleton<SaveData>.Instance.ShorCutShield()) {
+		} else if (Singleton<SaveData>.Instance.ShortCutShield()) {
 			bird.UseShield();
 		}
 	}
