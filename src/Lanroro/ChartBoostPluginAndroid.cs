@@ -22,51 +22,51 @@ namespace Lanroro {
       // The current activity is looked up again on every call and not cached.
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("setup", jo, target, config["app_id"], config["cb_sign"]);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("setup", jo, target, config["app_id"], config["cb_sign"]);
     }
 
     static public void ChartBoostCacheMoreGames() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("cacheMoreGames", jo);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("cacheMoreGames", jo);
     }
 
     static public void ChartBoostCacheInterstitial() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("cacheInterstitial", jo);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("cacheInterstitial", jo);
     }
 
     static public Boolean ChartBoostHasCachedInterstitial() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
       // The activity is fetched here but not passed, since the Java method takes no arguments.
-      return jc1.CallStatic<Boolean>("hasCachedInterstitial");
+      return pluginClass.CallStatic<Boolean>("hasCachedInterstitial");
     }
 
     static public void ChartBoostShowInterstitial() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("showInterstitial", jo);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("showInterstitial", jo);
     }
 
     static public void ChartBoostShowMoreGames() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("showMoreGames", jo);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("showMoreGames", jo);
     }
 
     static public void ChartBoostStartSession() {
       AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
       AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-      AndroidJavaClass jc1 = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
-      jc1.CallStatic("startSession", jo);
+      AndroidJavaClass pluginClass = new AndroidJavaClass("com.lanroro.libs.ChartBoost");
+      pluginClass.CallStatic("startSession", jo);
     }
 
     /// <summary>

@@ -160,12 +160,12 @@ namespace Lanroro {
     }
     
 
-    static public void SavePersistFile(String name, byte[] text) {
+    static public void SavePersistFile(String name, byte[] bytes) {
       String path = Path.Combine(Application.persistentDataPath, name);
       if (!Directory.Exists(Path.GetDirectoryName(path))) {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
       }
-      SerializeUtils.WriteAllBytes(path, Common.Encrypt(text, Common.secret));
+      SerializeUtils.WriteAllBytes(path, Common.Encrypt(bytes, Common.secret));
     }
 
     static public void SavePersistConfig(String name, String text) {
@@ -236,7 +236,7 @@ namespace Lanroro {
     /// <summary>
     /// Any failure, such as a wrong key or bad padding, returns null instead of throwing.
     /// </summary>
-    static public byte[] DecryptToBytes(byte[] toEncryptArray, byte[] key) {
+    static public byte[] DecryptToBytes(byte[] toDecryptArray, byte[] key) {
       try {
         SHA256Managed sha = new SHA256Managed();
         byte[] kbytes = sha.ComputeHash(key);
@@ -244,20 +244,20 @@ namespace Lanroro {
         BufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new AesEngine(), new Pkcs7Padding());
         cipher.Reset();
         cipher.Init(false, keyParam);
-        return cipher.DoFinal(toEncryptArray);
+        return cipher.DoFinal(toDecryptArray);
       } catch (Exception e) {
         print(e.Message);
         return null;
       }
     }
 
-    static public String Decrypt(byte[] toEncryptArray, String key) {
-      return Decrypt(toEncryptArray, System.Text.Encoding.UTF8.GetBytes(key));
+    static public String Decrypt(byte[] toDecryptArray, String key) {
+      return Decrypt(toDecryptArray, System.Text.Encoding.UTF8.GetBytes(key));
     }
 
-    static public String Decrypt(byte[] toEncryptArray, byte[] key) {
+    static public String Decrypt(byte[] toDecryptArray, byte[] key) {
       try {
-        var ret = DecryptToBytes(toEncryptArray, key);
+        var ret = DecryptToBytes(toDecryptArray, key);
         return ret == null ? null : System.Text.Encoding.UTF8.GetString(ret, 0, ret.Length);
       } catch (Exception e) {
         print(e.Message);

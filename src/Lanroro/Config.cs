@@ -35,7 +35,7 @@ namespace Lanroro {
       Common.initializingConfigsCount++;
       name = GetType().Name;
       ready = false;
-      yield return StartCoroutine(ReadConfig1());
+      yield return StartCoroutine(ReadConfig());
       Setup();
       ready = true;
       Common.initializingConfigsCount--;
@@ -46,7 +46,7 @@ namespace Lanroro {
       return true;
     }
 
-    IEnumerator ReadConfig1() {
+    IEnumerator ReadConfig() {
       ready = false;
       if (readFormPersist) {
         var obj = Common.LoadPersistConfig(configName);
@@ -60,14 +60,14 @@ namespace Lanroro {
           if (obj != null) {
             if (ParseContent(obj)) return;
           }
-          ReadConfig2();
+          ReadResourceConfig();
         }));
       } else {
-        ReadConfig2();
+        ReadResourceConfig();
       }
     }
 
-    void ReadConfig2() {
+    void ReadResourceConfig() {
       var configObj = Common.LoadResourceConfig(configName);
       if (configObj != null) {
         ParseContent(configObj);
